@@ -437,10 +437,10 @@ namespace WordDown
                 for (int i = 0; i < ds.Tables["Tab_Keys"].Rows.Count; i++)
                 {
 
-                    // When column 2 of the rule row is "1", column 1 is replaced as plain text.
-                    // Otherwise column 1 is compiled as a regular expression and each matched text
-                    // is replaced by column 2.
-                    if (ds.Tables["Tab_Keys"].Rows[i].ItemArray[2].ToString().Trim() == "1")
+                    // When column 3 (KeyEnable) of the rule row is "1", column 1 is replaced as
+                    // plain text. Otherwise column 1 is compiled as a regular expression and each
+                    // matched text is replaced by column 2.
+                    if (ds.Tables["Tab_Keys"].Rows[i].ItemArray[3].ToString().Trim() == "1")
                     {
                         sSource = sSource.Replace(ds.Tables["Tab_Keys"].Rows[i].ItemArray[1].ToString(), ds.Tables["Tab_Keys"].Rows[i].ItemArray[2].ToString());
                     }
