@@ -157,10 +157,10 @@ namespace WordDown
             for (int i = iIDStart; i <= iIDEnd; i++)
             {
                 StateBar.Invoke(Set_Text, "开始搜索第" + i.ToString() + "页", false);
-                // Offsets run at 100 results per page, so page i asks for result offset i*100.
-                // Page 1 therefore starts at offset 100 and page 3 at 300. The "+" added to the
+                // Offsets run at 100 results per page, so page i asks for result offset (i-1)*100.
+                // Page 1 therefore starts at offset 0 and page 3 at 200. The "+" added to the
                 // keyword keeps it apart from the FileType term.
-                string pageContent = ClassGetHtml.GetWebHtml("http://www.baidu.com/s?wd=" + TB_KeyWordText + "FileType%3A" + TB_TypeText + "&pn=" + Convert.ToString(i * 100) + "&ct=1&tn=baiduhome_pg&rn=100&ie=utf-8", "UTF-8");
+                string pageContent = ClassGetHtml.GetWebHtml("http://www.baidu.com/s?wd=" + TB_KeyWordText + "FileType%3A" + TB_TypeText + "&pn=" + Convert.ToString((i - 1) * 100) + "&ct=1&tn=baiduhome_pg&rn=100&ie=utf-8", "UTF-8");
                 string sFileUrl = "";
                 string sFileName = "";
                 string sFileType = "";
@@ -492,6 +492,7 @@ namespace WordDown
                 HttpWebRequest Myrq = (HttpWebRequest)WebRequest.Create(URL);//建立HttpWebRequest对象
                 HttpWebResponse myrp = (HttpWebResponse)Myrq.GetResponse();//通过创建HttpWebRequest来创建HttpWebRespons对象
                 long totalBytes = myrp.ContentLength; //取回页面长度,实际上就是文件的长度
+                myrp.Close();
                 if (totalBytes >= 1024)
                 {
                     // Integer division truncates, so 1536 bytes shows as "1KB" and 1023 bytes as

@@ -37,4 +37,31 @@ public class ListTests
         }
         form.Dispose();
     }
+
+    [Fact]
+    public void SelectAllDeleteSelectedAndClear()
+    {
+        FormMain form = Ui.Open(Ui.NewFolder());
+        ListView list = Ui.List(form);
+        for (int i = 0; i < 4; i++)
+        {
+            Ui.AddRow(form, i.ToString(), "n" + i, "DOC", "t" + i, "", "未获取", "就绪");
+        }
+        Ui.Get<ToolStripMenuItem>(form, "全选ToolStripMenuItem").PerformClick();
+        Assert.Equal(4, list.SelectedItems.Count);
+
+        list.SelectedItems.Clear();
+        Ui.Raise(list, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.A));
+        Assert.Equal(4, list.SelectedItems.Count);
+
+        list.SelectedItems.Clear();
+        list.Items[1].Selected = true;
+        list.Items[3].Selected = true;
+        Ui.Get<ToolStripMenuItem>(form, "删除所选项ToolStripMenuItem1").PerformClick();
+        Assert.Equal(new[] { "n0", "n2" }, Ui.Column(list, 1));
+
+        Ui.Get<ToolStripMenuItem>(form, "清空ToolStripMenuItem").PerformClick();
+        Assert.Empty(list.Items);
+        form.Dispose();
+    }
 }
