@@ -520,10 +520,11 @@ namespace WordDown
             bool bException = false;
             float percent = 0;
             list_BookListInvoke("初始化下载");
+            HttpWebResponse myrp = null;
             try
             {
                 HttpWebRequest Myrq = (HttpWebRequest)WebRequest.Create(URL);
-                HttpWebResponse myrp = (HttpWebResponse)Myrq.GetResponse();
+                myrp = (HttpWebResponse)Myrq.GetResponse();
                 long totalBytes = myrp.ContentLength; //取回页面长度,实际上就是文件的长度 
                 Stream st = myrp.GetResponseStream(); //创建一个Stream,下面从此Stream中读取文件 
                 Stream so = new FileStream(filename, FileMode.Create); //创建本地文件写入流 
@@ -557,6 +558,12 @@ namespace WordDown
             }
             catch (Exception ex)
             {
+                // A stopped download ends here too; its response is closed so that it does not
+                // hold one of the two connections to the server.
+                if (myrp != null)
+                {
+                    myrp.Close();
+                }
                 list_BookListInvoke("下载出错:" + ex.Message);
                 bException = true;
             }

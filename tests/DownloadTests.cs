@@ -123,6 +123,11 @@ public class DownloadTests
             Assert.Empty(Threads(form));
             Assert.True(new FileInfo(Path.Combine(save, "a.doc")).Length < 20000);
             Assert.True(new FileInfo(Path.Combine(save, "c.doc")).Length < 20000);
+
+            // The stopped downloads hold no connection: the next search goes through.
+            Ui.Get<ToolStripMenuItem>(form, "清空ToolStripMenuItem").PerformClick();
+            SearchTests.Search(form, "", "doc");
+            Assert.Equal(3, list.Items.Count);
             form.Dispose();
         }
     }
