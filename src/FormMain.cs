@@ -660,12 +660,12 @@ namespace WordDown
                     if (sFileResponse.IndexOf("%") > 0)
                     {
                         list_BookList.SelectedItems[i].SubItems[6].Text = "强制停止下载线程";
-                        RemoveThread(list_BookList.SelectedItems[i].Text);
+                        RemoveThread(list_BookList.SelectedItems[i].Index.ToString());
                         continue;
                     }
                     if (sFileResponse.IndexOf("%") > 0)
                     {
-                        RemoveThread(list_BookList.SelectedItems[i].Text);
+                        RemoveThread(list_BookList.SelectedItems[i].Index.ToString());
                         continue;
                     }
 
@@ -696,7 +696,7 @@ namespace WordDown
                     {
                         for (int j = 0; j < this.ALThread.Count; j++)
                         {
-                            if (((Thread)ALThread[j]).Name == list_BookList.Items[i].Text)
+                            if (((Thread)ALThread[j]).Name == i.ToString())
                             {
                                 // When a waiting row already has a thread, the whole tick ends
                                 // here and later rows are not examined until the next tick.
@@ -714,17 +714,17 @@ namespace WordDown
                     if (list_BookList.Items[i].SubItems[6].Text == "强制停止下载线程")
                     {
                         list_BookList.Items[i].SubItems[6].Text = "就绪";
-                        RemoveThread(list_BookList.Items[i].Text);
+                        RemoveThread(i.ToString());
                         continue;
                     }
                     if (list_BookList.Items[i].SubItems[6].Text == "下载完成")
                     {
-                       RemoveThread(list_BookList.Items[i].Text);
+                       RemoveThread(i.ToString());
                         continue;
                     }
                     if (list_BookList.Items[i].SubItems[6].Text.IndexOf("出错") >= 0)
                     {
-                        RemoveThread(list_BookList.Items[i].Text);
+                        RemoveThread(i.ToString());
                         continue;
                     }
 
@@ -978,7 +978,7 @@ namespace WordDown
                 // loop runs exactly as many times as there were selections.
                 for (int i = list_BookList.SelectedItems.Count; i > 0; i--)
                 {
-                    RemoveThread(list_BookList.SelectedItems[0].Text); //删除所选项对应的线程
+                    RemoveThread(list_BookList.SelectedItems[0].Index.ToString()); //删除所选项对应的线程
                     list_BookList.SelectedItems[0].Remove();
                 }
             }
@@ -1065,7 +1065,7 @@ namespace WordDown
             {
                 for (int j = 0; j < this.ALThread.Count; j++)
                 {
-                    if (((Thread)ALThread[j]).Name == list_BookList.Items[i].Text)
+                    if (((Thread)ALThread[j]).Name == i.ToString())
                     {
                         list_BookList.Items[i].Selected = true;
                     }

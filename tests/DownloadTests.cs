@@ -17,6 +17,16 @@ public class DownloadTests
         return form;
     }
 
+    /// <summary>Searches and sorts by 序号 descending, so that each row's number differs from its index or matches another row's.</summary>
+    static FormMain SearchDocsSortedDown()
+    {
+        FormMain form = SearchDocs();
+        Ui.Raise(Ui.List(form), "OnColumnClick", new ColumnClickEventArgs(0));
+        Ui.Raise(Ui.List(form), "OnColumnClick", new ColumnClickEventArgs(0));
+        Assert.Equal(new[] { "2", "1", "0" }, Ui.Column(Ui.List(form), 0));
+        return form;
+    }
+
     /// <summary>Starts 下载所选 from the row menu on the given rows.</summary>
     static void Download(FormMain form, string saveFolder, string bytes, string limit, params int[] rows)
     {
@@ -51,7 +61,7 @@ public class DownloadTests
             server.Add("b.doc", "b");
             server.Add("c.doc", new string('c', 3000));
             string save = Path.Combine(Ui.NewFolder(), "新文件夹");
-            FormMain form = SearchDocs();
+            FormMain form = SearchDocsSortedDown();
             Download(form, save, "512", "1", 0, 2);
             Assert.Equal(new[] { "下载等待", "就绪", "下载等待" }, Ui.Column(Ui.List(form), 6));
             int most = 0;
@@ -96,14 +106,14 @@ public class DownloadTests
             server.Add("b.doc", new string('b', 20000));
             server.Add("c.doc", new string('c', 20000));
             string save = Ui.NewFolder();
-            FormMain form = SearchDocs();
+            FormMain form = SearchDocsSortedDown();
             Download(form, save, "1", "5", 0, 2);
             ListView list = Ui.List(form);
             Ui.WaitFor(() => Status(form, 0).EndsWith("%") && Status(form, 2).EndsWith("%"));
             List<Thread> threads = Threads(form);
 
             Assert.Equal(new[] { "操作未成功" }, Ui.Answer(() => Ui.Raise(list, "OnColumnClick", new ColumnClickEventArgs(1))));
-            Assert.Equal(new[] { "a", "b", "c" }, Ui.Column(list, 1));
+            Assert.Equal(new[] { "c", "b", "a" }, Ui.Column(list, 1));
 
             list.SelectedItems.Clear();
             Ui.Get<ToolStripStatusLabel>(form, "ToolTime").PerformClick();
