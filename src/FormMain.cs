@@ -134,13 +134,14 @@ namespace WordDown
                 }
                 try
                 {
-                    ListViewItem li = list_BookList.Items.Add(iStart);
+                    ListViewItem li = new ListViewItem(iStart);
                     li.SubItems.Add(sFileName);
                     li.SubItems.Add(sFileType);
                     li.SubItems.Add(sFileUrl);
                     li.SubItems.Add(sFileMark);
                     li.SubItems.Add(sFileSize);
                     li.SubItems.Add("就绪");
+                    list_BookList.Items.Add(li);
                 }
                 catch
                 {

@@ -61,6 +61,26 @@ public class SearchTests
         }
     }
 
+    [Fact]
+    public void SearchIntoAListSortedByNameListsEveryRowInFull()
+    {
+        using (SearchServer server = new SearchServer())
+        {
+            server.Add("b.doc", "b");
+            server.Add("c.doc", "c");
+            server.Add("a.doc", "a");
+            FormMain form = Ui.Open(Ui.NewFolder());
+            ListView list = Ui.List(form);
+            Ui.Raise(list, "OnColumnClick", new ColumnClickEventArgs(1));
+
+            Search(form, "", "doc");
+            Assert.Equal("搜索完毕", State(form));
+            Assert.Equal(new[] { "a", "b", "c" }, Ui.Column(list, 1));
+            Assert.All(list.Items.Cast<ListViewItem>(), row => Assert.Equal("就绪", row.SubItems[6].Text));
+            form.Dispose();
+        }
+    }
+
     /// <summary>An empty extension starts nothing and puts the focus in its box.</summary>
     static void EmptyExtensionStartsNothing(FormMain form)
     {
