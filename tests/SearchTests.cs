@@ -72,10 +72,11 @@ public class SearchTests
             FormMain form = Ui.Open(Ui.NewFolder());
             ListView list = Ui.List(form);
             Ui.Raise(list, "OnColumnClick", new ColumnClickEventArgs(1));
+            Ui.Raise(list, "OnColumnClick", new ColumnClickEventArgs(1));
 
             Search(form, "", "doc");
             Assert.Equal("搜索完毕", State(form));
-            Assert.Equal(new[] { "a", "b", "c" }, Ui.Column(list, 1));
+            Assert.Equal(new[] { "c", "b", "a" }, Ui.Column(list, 1));
             Assert.All(list.Items.Cast<ListViewItem>(), row => Assert.Equal("就绪", row.SubItems[6].Text));
             form.Dispose();
         }
