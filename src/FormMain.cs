@@ -975,6 +975,17 @@ namespace WordDown
         {
             if (list_BookList.SelectedItems.Count > 0)
             {
+                // Download threads address rows by index, so no row may be removed ahead of a
+                // download that goes on.
+                for (int j = 0; j < ALThread.Count; j++)
+                {
+                    int iRow = Convert.ToInt32(((Thread)ALThread[j]).Name);
+                    if (iRow > list_BookList.SelectedIndices[0] && list_BookList.Items[iRow].Selected == false)
+                    {
+                        MessageBox.Show("有下载任务进行中，不允许删除其前面的项！", "操作未成功");
+                        return;
+                    }
+                }
                 // Index 0 is used each time because removing an item shrinks SelectedItems. The
                 // loop runs exactly as many times as there were selections.
                 for (int i = list_BookList.SelectedItems.Count; i > 0; i--)

@@ -113,6 +113,9 @@ public class DownloadTests
             List<Thread> threads = Threads(form);
 
             Assert.Equal(new[] { "操作未成功" }, Ui.Answer(() => Ui.Raise(list, "OnColumnClick", new ColumnClickEventArgs(1))));
+            list.SelectedItems.Clear();
+            list.Items[1].Selected = true;
+            Assert.Equal(new[] { "操作未成功" }, Ui.Answer(Ui.Get<ToolStripMenuItem>(form, "删除所选项ToolStripMenuItem1").PerformClick));
             Assert.Equal(new[] { "c", "b", "a" }, Ui.Column(list, 1));
 
             list.SelectedItems.Clear();
