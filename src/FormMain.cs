@@ -351,6 +351,13 @@ namespace WordDown
                     BTN_Start.Enabled = true;
                     return;
                 }
+                // An empty page box starts nothing either, and gets the focus.
+                if (TB_IDStart.Text == "" || TB_IDEnd.Text == "")
+                {
+                    (TB_IDStart.Text == "" ? TB_IDStart : TB_IDEnd).Focus();
+                    BTN_Start.Enabled = true;
+                    return;
+                }
                 bStop = false;
                 TB_IDEnd.Enabled = false;
                 TB_IDStart.Enabled = false;
@@ -366,8 +373,7 @@ namespace WordDown
                 }
                 bCheckSize = CB_CheckSize.Checked;
                 TB_TypeText = TB_Type.Text;
-                // The page numbers come from digit-only boxes, but an empty box makes
-                // Convert.ToInt32 throw here.
+                // The page numbers come from digit-only boxes, found not empty above.
                 iIDStart = Convert.ToInt32(TB_IDStart.Text);
                 iIDEnd = Convert.ToInt32(TB_IDEnd.Text);
                

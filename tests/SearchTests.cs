@@ -56,7 +56,7 @@ public class SearchTests
             Assert.True(InputsEnabled(form));
             Assert.Equal(3, list.Items.Count);
 
-            EmptyExtensionStartsNothing(form);
+            EmptyBoxesStartNothing(form);
             form.Dispose();
         }
     }
@@ -82,14 +82,21 @@ public class SearchTests
         }
     }
 
-    /// <summary>An empty extension starts nothing and puts the focus in its box.</summary>
-    static void EmptyExtensionStartsNothing(FormMain form)
+    /// <summary>An empty extension or page box starts nothing and puts the focus in its box.</summary>
+    static void EmptyBoxesStartNothing(FormMain form)
     {
         System.Threading.Thread last = FormMain.pGetDocList;
         Ui.Get<ComboBox>(form, "TB_Type").Text = "";
         Ui.Get<Button>(form, "BTN_Start").PerformClick();
         Assert.Same(last, FormMain.pGetDocList);
         Assert.True(Ui.Get<ComboBox>(form, "TB_Type").Focused);
+        Assert.True(InputsEnabled(form));
+
+        Ui.Get<ComboBox>(form, "TB_Type").Text = "doc";
+        Ui.Get<TextBox>(form, "TB_IDEnd").Text = "";
+        Ui.Get<Button>(form, "BTN_Start").PerformClick();
+        Assert.Same(last, FormMain.pGetDocList);
+        Assert.True(Ui.Get<TextBox>(form, "TB_IDEnd").Focused);
         Assert.True(InputsEnabled(form));
     }
 
