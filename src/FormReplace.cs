@@ -376,20 +376,34 @@ namespace WordDown
 
 		private void Btn_Del_Click(object sender, System.EventArgs e)
 		{
-			// Deletes each selected row one by one; nothing is caught, so a database error escapes
-			// the handler and leaves rows already deleted gone.
-			for(int i=0;i<list_Key.Items.Count;i++)
+			// Deletes each selected row one by one; a database error stops there and is shown
+			// after the refresh, and rows already deleted stay gone.
+			try
 			{
-				if(list_Key.Items[i].Selected)
+				for(int i=0;i<list_Key.Items.Count;i++)
 				{
-					System.Data.OleDb.OleDbCommand myCommand = new System.Data.OleDb.OleDbCommand("delete * from tab_Keys where KeyID=@KeyID",FormMain.Conn);
-					System.Data.OleDb.OleDbParameter myParameter=new System.Data.OleDb.OleDbParameter("@KeyID",System.Data.OleDb.OleDbType.Integer,4);
-					// The item text is the KeyID string from the refresh and is passed as the
-					// integer parameter.
-					myParameter.Value=list_Key.Items[i].Text;
-					myCommand.Parameters.Add(myParameter);
-					myCommand.ExecuteNonQuery();
+					if(list_Key.Items[i].Selected)
+					{
+						System.Data.OleDb.OleDbCommand myCommand = new System.Data.OleDb.OleDbCommand("delete * from tab_Keys where KeyID=@KeyID",FormMain.Conn);
+						System.Data.OleDb.OleDbParameter myParameter=new System.Data.OleDb.OleDbParameter("@KeyID",System.Data.OleDb.OleDbType.Integer,4);
+						// The item text is the KeyID string from the refresh and is passed as the
+						// integer parameter.
+						myParameter.Value=list_Key.Items[i].Text;
+						myCommand.Parameters.Add(myParameter);
+						myCommand.ExecuteNonQuery();
+						// The row being edited is gone, so edit mode ends.
+						if(Btn_Save.Visible && list_Key.Items[i].Text==Lb_ID.Text)
+						{
+							Btn_Cancel_Click(sender,e);
+						}
+					}
 				}
+			}
+			catch(Exception ex)
+			{
+				List_Key_Refresh();
+				LBState.Text="删除操作失败:"+ex.Message;
+				return;
 			}
 			// Refresh afterwards so the list matches the table and the count is current.
 			List_Key_Refresh();
