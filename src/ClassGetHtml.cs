@@ -13,10 +13,10 @@ namespace WordDown
 		public static string GetWebHtml(string url,string charSet) // 参数为请求的Url和转换后的文本描述
 		{
 			string str="";
+			//从远程资源下载数据
+			WebClient myWebClient = new WebClient();
 			try
 			{
-				//从远程资源下载数据
-				WebClient myWebClient = new WebClient();
 				myWebClient.Credentials=CredentialCache.DefaultCredentials;
 				byte[] a= myWebClient.DownloadData(url); //DownloadData为Byte数组（也可是文件格式,试用于文件之类的东东）
 				str= Encoding.Default.GetString(a); //把byte数组转换成文本格式
@@ -24,8 +24,6 @@ namespace WordDown
 				// different encoding decodes the same bytes again. An unknown name throws and ends
 				// in the empty result.
 				if (charSet!=null &&  charSet!="" &&  !Equals(Encoding.GetEncoding(charSet),Encoding.Default))  str= Encoding.GetEncoding(charSet).GetString(a);
-				//释放资源
-				myWebClient.Dispose();
 				if (str.Length  >0)
 				{
 					return str;
@@ -38,6 +36,11 @@ namespace WordDown
 			catch
 			{
 				return "";
+			}
+			finally
+			{
+				//释放资源
+				myWebClient.Dispose();
 			}
 		}
 	}
