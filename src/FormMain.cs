@@ -123,11 +123,11 @@ namespace WordDown
         }
         private void ListBookSet(string iStart, string sFileName, string sFileType, string sFileUrl, string sFileMark,string sFileSize)
         {
-            // Rows with an empty name or URL are dropped without notice. A URL already in column 3
-            // is reported and not added again.
+            // Rows with an empty name or URL are dropped without notice. With 防URL重复 ticked, a
+            // URL already in column 3 is reported and not added again.
             if (sFileName.Trim() != "" && sFileUrl != "")
             {
-                if (CheckRepeat(sFileUrl) == true)
+                if (CB_CheckRepeat.Checked == true && CheckRepeat(sFileUrl) == true)
                 {
                     StateBar.Invoke(Set_Text, "重复文件URL"+sFileUrl, false);
                     return;
@@ -528,13 +528,14 @@ namespace WordDown
             float percent = 0;
             list_BookListInvoke("初始化下载");
             HttpWebResponse myrp = null;
+            Stream so = null;
             try
             {
                 HttpWebRequest Myrq = (HttpWebRequest)WebRequest.Create(URL);
                 myrp = (HttpWebResponse)Myrq.GetResponse();
                 long totalBytes = myrp.ContentLength; //取回页面长度,实际上就是文件的长度 
                 Stream st = myrp.GetResponseStream(); //创建一个Stream,下面从此Stream中读取文件 
-                Stream so = new FileStream(filename, FileMode.Create); //创建本地文件写入流 
+                so = new FileStream(filename, FileMode.Create); //创建本地文件写入流 
                 long totalDownloadedByte = 0;
                 byte[] by = new byte[iTB_Bytes];
                 int osize;
@@ -565,8 +566,12 @@ namespace WordDown
             }
             catch (Exception ex)
             {
-                // A stopped download ends here too; its response is closed so that it does not
-                // hold one of the two connections to the server.
+                // A stopped download ends here too; its file and response are closed so that it
+                // leaves no file open and does not hold one of the two connections to the server.
+                if (so != null)
+                {
+                    so.Close();
+                }
                 if (myrp != null)
                 {
                     myrp.Close();
@@ -737,7 +742,10 @@ namespace WordDown
 
                 }
             }
-            catch {}
+            catch (Exception ex)
+            {
+                AddLog("启动下载出错:" + ex.Message, false);
+            }
         }
 
         /// <summary>
@@ -793,10 +801,6 @@ namespace WordDown
         {
             string sFileName;
             string sFileUrl;          
-            if (Directory.Exists(sSavePath) == false)
-            {
-                DirectoryInfo direct = Directory.CreateDirectory(sSavePath);
-            }
             // The buffer size comes from the text box. The box accepts digits only, but it can
             // still be empty or 0.
             iTB_Bytes = Convert.ToInt32(TB_Bytes.Text);
@@ -805,6 +809,10 @@ namespace WordDown
             // Doubled backslashes are collapsed, so a path that already ends in one, such as
             // "c:\", stays "c:\" after the extra "\" is added.
             sSavePath = sSavePath.Replace("\\\\", "\\");
+            if (Directory.Exists(sSavePath) == false)
+            {
+                DirectoryInfo direct = Directory.CreateDirectory(sSavePath);
+            }
             sFileName = sSavePath + ToFileNamePart(list_BookList.Items[sID].SubItems[1].Text) + "." + TB_Type.Text;
             if (File.Exists(sFileName) == true)
             {
@@ -1158,11 +1166,12 @@ namespace WordDown
             openFileDialog1.ShowDialog();
             if (openFileDialog1.FileName != "" && Convert.ToString(openFileDialog1.Tag) == "OK")
             {
+                OleDbConnection mycon = null;
                 try
                 {
                     //IMEX=1 ，使用混合数据导出，解决所有行的数据不一致问题
                     string strConn = " Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + this.openFileDialog1.FileName+";Extended Properties='Excel 8.0;HDR=Yes;IMEX=1'";
-                    OleDbConnection mycon = new OleDbConnection(strConn);
+                    mycon = new OleDbConnection(strConn);
                     mycon.Open();
                     string strCom = " SELECT * FROM [Sheet1$] ";
                     OleDbDataAdapter myda = new OleDbDataAdapter(strCom, mycon);
@@ -1190,6 +1199,10 @@ namespace WordDown
                 }
                 catch
                 {
+                    if (mycon != null)
+                    {
+                        mycon.Close();
+                    }
                     MessageBox.Show("文件读取错误，请确定该文档没有被独占或者是正确的格式", "读取失败");
                 }
             }
